@@ -415,7 +415,7 @@ namespace PowerTriggersWcf
 						}
 
 						//If not found on domain, check local machine
-						if (!retVal)
+						if (shouldCheckMachine || !retVal)
 						{
 							using (PrincipalContext pc = new PrincipalContext(ContextType.Machine, domain))
 							{
