@@ -385,7 +385,7 @@ namespace PowerTriggers.ServiceReference {
 }
 namespace PowerTriggers.ServiceReference {
     internal static class EnumUtilities {
-        internal static string ConvertEnumToText(object enumValue) {
+        internal static string ConvertEnumToText(this object enumValue) {
             System.Text.StringBuilder text = new System.Text.StringBuilder();
             string sourceText = enumValue.ToString();
             char character;
