@@ -66,12 +66,12 @@ namespace PowerTriggers.Tests
         }
 
         public IPowerTriggersWcf Client() =>
-            ChannelFactory<IPowerTriggersWcf>.CreateChannel(binding, new EndpointAddress("net.tcp://localhost:8731/PowerTriggersWcf/Service"));
+            ChannelFactory<IPowerTriggersWcf>.CreateChannel(binding, new EndpointAddress("net.tcp://localhost:8731/powertriggerswcf/service"));
 
         public HistoryRecorder Subscribe()
         {
             var recorder = new HistoryRecorder();
-            var channel = DuplexChannelFactory<IPowerTriggersWcfCallback>.CreateChannel(new InstanceContext(recorder), binding, new EndpointAddress("net.tcp://localhost:8732/PowerTriggersWcf/Callback"));
+            var channel = DuplexChannelFactory<IPowerTriggersWcfCallback>.CreateChannel(new InstanceContext(recorder), binding, new EndpointAddress("net.tcp://localhost:8732/powertriggerswcf/callback"));
             channel.SubscribeHistoryChangedEvent();
             channel.RequestHistoryCallback();
             return recorder;

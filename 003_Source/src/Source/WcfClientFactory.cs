@@ -182,12 +182,8 @@ namespace PowerTriggers
                     catch { }
                     try
                     {
-                        callbackClient.Close();
-                    }
-                    catch { }
-                    try
-                    {
-                        ((IDisposable)callbackClient).Dispose();
+                        // Abort, not Close or Dispose: under Mono, closing a duplex channel waits out a minute whatever its state
+                        callbackClient.Abort();
                     }
                     catch { }
                     callbackClient = null;

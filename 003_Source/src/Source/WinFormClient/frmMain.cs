@@ -517,9 +517,10 @@ namespace PowerTriggers
 
                     // Now open a new callback
                     WcfClientFactory.OpenCallbackClient(treeViewEventHistory);
+                    return true;
                 }
 
-                return true;
+                return false;
             }
             catch (Exception ex)
             {
