@@ -345,6 +345,11 @@ namespace PowerTriggers
                 // Launch File in Default External Editor
                 System.Diagnostics.ProcessStartInfo psiInfo = new System.Diagnostics.ProcessStartInfo(sFilePath);
                 psiInfo.Verb = "Open";
+                if (Environment.OSVersion.Platform == PlatformID.Unix)
+                {
+                    // Mono's shell execute does not hand a document to the desktop's opener, so name the opener
+                    psiInfo = new System.Diagnostics.ProcessStartInfo("xdg-open", "\"" + sFilePath + "\"");
+                }
 
                 // Suspend so auto-hide doesn't collapse main window until we're done
                 mainProgram.AutoHide = false;
