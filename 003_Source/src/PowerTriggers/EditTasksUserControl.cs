@@ -137,9 +137,10 @@ namespace PowerTriggers
             {
                 LoadData();
                 // remove task from selected tasks if it's there
-                if (selectedTasks.Contains(task))
+                Task selectedTask = selectedTasks.FirstOrDefault(t => t.ID.ToUpper() == task.ID.ToUpper());
+                if (selectedTask != null)
                 {
-                    selectedTasks.Remove(task);
+                    selectedTasks.Remove(selectedTask);
                 }
 
                 // add it back to the list of available tasks
