@@ -21,6 +21,7 @@ namespace PowerTriggers.Tests
         private static readonly NetTcpBinding binding = new NetTcpBinding(SecurityMode.None) { MaxReceivedMessageSize = 16777216, MaxBufferSize = 16777216 };
         private readonly List<Process> programs = new List<Process>();
         private Process host;
+        private IPowerTriggersWcf client;
 
         public readonly string Folder = Path.Combine(Path.GetTempPath(), "pt-tests-" + Guid.NewGuid().ToString("N"));
 
@@ -55,6 +56,11 @@ namespace PowerTriggers.Tests
 
         public void Stop()
         {
+            if (client != null)
+            {
+                ((IClientChannel)client).Abort();
+                client = null;
+            }
             Send("stop");
             Assert.True(host.WaitForExit(30000));
         }
@@ -65,8 +71,11 @@ namespace PowerTriggers.Tests
             Start();
         }
 
-        public IPowerTriggersWcf Client() =>
-            ChannelFactory<IPowerTriggersWcf>.CreateChannel(binding, new EndpointAddress("net.tcp://localhost:8731/powertriggerswcf/service"));
+        /// <summary>
+        /// One channel a run of the service: Mono's service accepts no more connections once enough sessions are open.
+        /// </summary>
+        public IPowerTriggersWcf Client() => client ?? (client =
+            ChannelFactory<IPowerTriggersWcf>.CreateChannel(binding, new EndpointAddress("net.tcp://localhost:8731/powertriggerswcf/service")));
 
         public HistoryRecorder Subscribe()
         {
