@@ -33,7 +33,6 @@ namespace PowerTriggers.Tests
 
             program = new ProgramContext(false);
             mainForm = User.Get<frmMain>(program, "mainForm");
-            typeof(Form).GetMethod("OnActivated", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(mainForm, new object[] { EventArgs.Empty });
             // the history the window asked for on connecting arrives through the window's message loop
             User.PumpUntil(() => User.Get<HistoryData>(History, "_historyData") != null);
         }
@@ -96,6 +95,22 @@ namespace PowerTriggers.Tests
         }
 
         [Fact]
+        public void AfterCloseAClickOnTheTrayIconShowsTheWindowConnectedAgain()
+        {
+            var shownHistory = User.Get<HistoryData>(History, "_historyData");
+            User.Get<ToolStripMenuItem>(mainForm, "closeToolStripMenuItem").PerformClick();
+            Assert.False(mainForm.Visible);
+            Assert.True(WcfClientFactory.IsCallbackClientClosed);
+
+            typeof(NotifyIcon).GetMethod("OnClick", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                .Invoke(User.Get<NotifyIcon>(program, "notifyIcon"), new object[] { EventArgs.Empty });
+
+            Assert.True(mainForm.Visible);
+            // the history comes again through the new callback
+            User.PumpUntil(() => User.Get<HistoryData>(History, "_historyData") != shownHistory);
+        }
+
+        [Fact]
         public void TestInSelectTasksRunsTheTasksAndTheirHistoryShows()
         {
             User.WhenShown<SelectTasksForm>(form =>
@@ -128,6 +143,7 @@ namespace PowerTriggers.Tests
         [Fact]
         public void ConnectingToThisMachinesOwnNameShowsIt()
         {
+            var shownHistory = User.Get<HistoryData>(History, "_historyData");
             User.WhenShown<SelectServerName>(form =>
             {
                 User.Get<TextBox>(form, "textBoxServerName").Text = Environment.MachineName;
@@ -137,6 +153,7 @@ namespace PowerTriggers.Tests
 
             Assert.Equal("Connected to Computer: " + Environment.MachineName.ToUpper(), User.Get<Label>(mainForm, "labelServerName").Text);
             Assert.Equal("Print Spooler:Restart", SuspendBox.Text);
+            User.PumpUntil(() => User.Get<HistoryData>(History, "_historyData") != shownHistory);
         }
     }
 }

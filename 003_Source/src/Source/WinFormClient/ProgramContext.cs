@@ -1,4 +1,6 @@
+using System;
 using System.Drawing;
+using System.Reflection;
 using System.Windows.Forms;
 using PowerTriggers.Properties;
 
@@ -11,11 +13,13 @@ namespace PowerTriggers
     {
         private readonly NotifyIcon notifyIcon;
         private readonly frmMain mainForm;
+        private bool activated;
 
         public ProgramContext(bool firstRun)
         {
             AutoHide = true;
             mainForm = new frmMain(this, firstRun);
+            mainForm.Activated += (sender, e) => activated = true;
             notifyIcon = new NotifyIcon();
             notifyIcon.Icon = Icon.FromHandle(Resources.Application32x32.GetHicon());
             notifyIcon.Text = "Power Triggers";
@@ -31,8 +35,15 @@ namespace PowerTriggers
 
         public void ShowForm()
         {
+            activated = false;
             mainForm.Show();
             mainForm.Activate();
+            // Windows raises Activated here, on which the form connects; Mono leaves it to the window manager, which
+            // raises none when it kept the hidden form as the active window (openbox does), so raise it as Windows would.
+            if (!activated)
+            {
+                typeof(Form).GetMethod("OnActivated", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(mainForm, new object[] { EventArgs.Empty });
+            }
         }
 
         public void HideForm()
