@@ -87,12 +87,48 @@ namespace PowerTriggers.Tests
                     User.SelectRows(grid, "Alpha");
                     User.Click(form, "buttonDown");
                     Assert.Equal(new[] { "Gamma", "Alpha", "Beta" }, form.SelectedTasks.Select(t => t.Description));
+                    // two adjacent rows move together, and stay selected for the next move
+                    User.SelectRows(grid, "Gamma", "Alpha");
+                    User.Click(form, "buttonDown");
+                    Assert.Equal(new[] { "Beta", "Gamma", "Alpha" }, form.SelectedTasks.Select(t => t.Description));
+                    User.Click(form, "buttonUp");
+                    Assert.Equal(new[] { "Gamma", "Alpha", "Beta" }, form.SelectedTasks.Select(t => t.Description));
                     User.SelectRows(grid, "Alpha");
                     User.Click(form, "buttonDeSelect");
 
                     Assert.Equal(new[] { "Gamma", "Beta" }, Rows(grid));
                     Assert.Equal(new[] { 0, 1 }, form.SelectedTasks.Select(t => t.Sequence));
                     Assert.Contains("Alpha", Rows(User.Get<DataGridView>(services, "dataGridViewNonSelect")));
+                }
+            }
+        }
+
+        [Fact]
+        public void SelectingAllOfALongListChoosesEveryTaskInIt()
+        {
+            using (var host = new ServiceHostProcess())
+            {
+                var names = Enumerable.Range(10, 60).Select(i => "Device " + i).ToArray();
+                host.Seed("devices", names.Select(n => "PCI\\" + n + "\t" + n + "\t{4d36e972-e325-11ce-bfc1-08002be10318}\tIntel\tOK").ToArray());
+                host.Start();
+                IDictionary<TaskTypes, IList<TaskProperty>> defaults;
+                using (var client = WcfClientFactory.OpenWcfClient())
+                {
+                    defaults = DefaultProperties(client);
+                }
+                using (var form = new SelectTasksForm(null, defaults, "Suspend"))
+                {
+                    form.Show();
+                    User.Get<TabControl>(form, "tabControl1").SelectedIndex = 1;
+                    var devices = User.Get<EditTasksUserControl>(form, "editDevices");
+                    var grid = User.Get<DataGridView>(devices, "dataGridViewNonSelect");
+                    User.SelectRows(grid, "Device 10");
+                    User.Click(devices, "buttonSelect");
+                    // then the rest, as Ctrl+A does: the rows below the visible ones have moved up since they were drawn
+                    grid.SelectAll();
+                    User.Click(devices, "buttonSelect");
+
+                    Assert.Equal(names, form.SelectedTasks.Select(t => t.Description).OrderBy(n => n));
                 }
             }
         }

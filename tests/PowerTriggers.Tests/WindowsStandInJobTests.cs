@@ -49,10 +49,12 @@ namespace PowerTriggers.Tests
             var data = client.GetData();
             data.SuspendTasks = new[] { client.CreateTask(TaskTypes.Service, "Gone Service", "Gone", "Stopped", "") };
             client.PutData(data);
+            // a device that reports no class GUID
+            File.AppendAllLines(Path.Combine(host.StandInDir, "devices"), new[] { "ACPI\\BTN\tPower Button" });
 
             Assert.Equal(new[] { "Fax", "Gone Service", "Power Triggers", "Print Spooler", "Web Server" }, client.GetAllAvailableTasks(TaskTypes.Service).Select(t => t.Description).OrderBy(d => d));
             var devices = client.GetAllAvailableTasks(TaskTypes.Device);
-            Assert.Equal(new[] { "PCI\\NIC", "USB\\HUB" }, devices.Select(t => t.ID).OrderBy(id => id));
+            Assert.Equal(new[] { "ACPI\\BTN", "PCI\\NIC", "USB\\HUB" }, devices.Select(t => t.ID).OrderBy(id => id));
             Assert.Equal("Error", devices.Single(t => t.ID == "USB\\HUB").Status);
         }
 
@@ -113,6 +115,9 @@ namespace PowerTriggers.Tests
             username = Service.EncryptString("alice");
             Assert.False(client.AuthenticateUser(ref username, Service.EncryptString("wrong"), out error));
             Assert.Equal("Error Validating User Credentials: The username and password did not authenticate successfully", error);
+
+            username = Service.EncryptString("alice");
+            Assert.False(client.AuthenticateUser(ref username, "secret", out error));
 
             username = Service.EncryptString("somedomain\\alice");
             Assert.False(client.AuthenticateUser(ref username, Service.EncryptString("secret"), out error));

@@ -438,7 +438,8 @@ namespace PowerTriggersWcf
 
         private void SetNonContractProperties(ManagementObject device)
         {
-            ClassGuid = new Guid((string)device.GetPropertyValue("ClassGuid"));
+            var classGuid = (string)device.GetPropertyValue("ClassGuid");
+            ClassGuid = classGuid == null ? Guid.Empty : new Guid(classGuid);
             Manufacturer = (string)device.GetPropertyValue("Manufacturer");
             SystemCreationClassName = (string)device.GetPropertyValue("SystemCreationClassName");
             PNPDeviceID = (string)device.GetPropertyValue("PNPDeviceID");

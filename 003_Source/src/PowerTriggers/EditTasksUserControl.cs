@@ -237,7 +237,7 @@ namespace PowerTriggers
                     IList<Task> selectedTasksInThisEditor = new List<Task>(selectedRows.Count);
                     foreach (int row in selectedRows)
                     {
-                        Task task = (Task)dataGridViewNonSelect.Rows[row].Tag;
+                        Task task = filteredAvailableTasks[row];
                         if (task != null)
                         {
                             selectedTasksInThisEditor.Add(task);

@@ -1,4 +1,5 @@
 using System;
+using System.Configuration;
 using System.IO;
 using System.Security.Cryptography;
 using System.Text;
@@ -9,7 +10,8 @@ namespace PowerTriggers
 {
     internal partial class SelectUserName : Form
     {
-        private static readonly byte[] bytes = Encoding.ASCII.GetBytes("CHANGEME");
+        // the key is the client's setting, and must be the same in the service's
+        private static readonly byte[] bytes = Encoding.ASCII.GetBytes(ConfigurationManager.AppSettings["EncryptionKey"]);
 
         private SelectUserName()
         {

@@ -301,6 +301,7 @@ namespace PowerTriggers
                     {
 
                         sc = GetServiceController();
+                        sc.Refresh();
                         if (sc.Status == ServiceControllerStatus.Stopped || sc.Status == ServiceControllerStatus.StopPending)
                         {
                             try

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Configuration;
 using System.Linq;
 using System.ServiceModel;
 using System.ServiceProcess;
@@ -191,7 +192,8 @@ namespace PowerTriggersWcf
 
 		static IList<Action<HistoryData>> historyChangedEvents = new List<Action<HistoryData>>();
 
-		private static byte[] bytes = Encoding.ASCII.GetBytes("CHANGEME");
+		// the key is the service's setting, and must be the same in the client's
+		private static byte[] bytes = Encoding.ASCII.GetBytes(ConfigurationManager.AppSettings["EncryptionKey"]);
 
 		internal static void RaiseHistoryChangedEvent(HistoryData history)
 		{
@@ -431,6 +433,7 @@ namespace PowerTriggersWcf
 			catch (Exception ex)
 			{
 				errorMsg = "Error Validating User Credentials: " + ex.Message;
+				retVal = false;
 			}
 
 			return retVal;

@@ -288,7 +288,7 @@ namespace PowerTriggers
         private void buttonDown_Click(object sender, EventArgs e)
         {
             List<int> selectedRows = this.dataGridViewSelect.SelectedCells.OfType<DataGridViewCell>().Select(dgvc => dgvc.RowIndex).Distinct().ToList();
-            List<Task> tasks = selectedRows.OrderBy(i => i).Select(i => this.selectedTasks[i]).ToList();
+            List<Task> tasks = selectedRows.OrderByDescending(i => i).Select(i => this.selectedTasks[i]).ToList();
 
             foreach (Task task in tasks)
                 MoveTaskSequence(task, +1);
@@ -306,10 +306,12 @@ namespace PowerTriggers
                 Task swapWithTask = this.selectedTasks[newIndex];
                 task.Sequence += direction;
                 swapWithTask.Sequence -= direction;
+                this.selectedTasks[index] = swapWithTask;
+                this.selectedTasks[newIndex] = task;
 
                 // Also swap the selected cells for each column.
-                var dgvRow = this.dataGridViewSelect.Rows.OfType<DataGridViewRow>().Where(dgvr => dgvr.Tag != null && (Task)dgvr.Tag == task).FirstOrDefault();
-                var swapDgvRow = this.dataGridViewSelect.Rows.OfType<DataGridViewRow>().Where(dgvr => dgvr.Tag != null && (Task)dgvr.Tag == swapWithTask).FirstOrDefault();
+                var dgvRow = this.dataGridViewSelect.Rows[index];
+                var swapDgvRow = this.dataGridViewSelect.Rows[newIndex];
 
                 if (dgvRow != null && swapDgvRow != null)
                 {

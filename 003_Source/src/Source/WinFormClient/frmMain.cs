@@ -637,7 +637,7 @@ namespace PowerTriggers
         }
 	
 		/// <summary>
-		/// Swallows non-client hit-test messages.
+		/// Hands non-client hit-test messages to the base form, which computes where the mouse is.
 		/// </summary>
 		/// <returns></returns>
 		/// <remarks></remarks>
@@ -646,6 +646,7 @@ namespace PowerTriggers
 			const int WM_NCHITTEST = 0x0084;
 			if (message.Msg == WM_NCHITTEST)
 			{
+				base.WndProc(ref message);
 				return;
 			}
 
