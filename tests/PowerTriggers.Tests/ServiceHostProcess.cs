@@ -30,7 +30,7 @@ namespace PowerTriggers.Tests
             var output = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory.TrimEnd('/'));
             var root = output.Parent.Parent.Parent.Parent.Parent.FullName;
             var build = Path.Combine("bin", output.Parent.Name, output.Name);
-            foreach (var file in Directory.GetFiles(Path.Combine(root, "002_PowerTriggersService", build)).Where(f => !f.EndsWith(".xml")))
+            foreach (var file in Directory.GetFiles(Path.Combine(root, "PowerTriggersService", build)).Where(f => !f.EndsWith(".xml")))
             {
                 File.Copy(file, Path.Combine(Directory.CreateDirectory(ServiceDir).FullName, Path.GetFileName(file)));
             }
