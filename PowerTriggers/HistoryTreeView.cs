@@ -20,11 +20,11 @@ namespace PowerTriggers {
 		public HistoryTreeView() {
 			InitializeComponent();
 
-			var imageKeyWidth = new Bitmap(16, 16);
-			using (var g = Graphics.FromImage(imageKeyWidth)) {
+			var blankImage = new Bitmap(16, 16);
+			using (var g = Graphics.FromImage(blankImage)) {
 				g.Clear(Color.White);
 			}
-			imageList1.Images.Add(HistoryItemImageTypes.None.ToString(), imageKeyWidth);
+			imageList1.Images.Add(HistoryItemImageTypes.None.ToString(), blankImage);
 			imageList1.Images.Add(HistoryItemImageTypes.Informational.ToString(), Resources.Informational);
 			imageList1.Images.Add(HistoryItemImageTypes.Success.ToString(), Resources.Success);
 			imageList1.Images.Add(HistoryItemImageTypes.Warning.ToString(), Resources.Warning);

@@ -134,7 +134,7 @@ namespace PowerTriggers
             this.SizeGripStyle = System.Windows.Forms.SizeGripStyle.Hide;
             this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
             this.Text = "Enter Executable Path";
-            this.Load += new System.EventHandler(this.SelectTasksForm_Load);
+            this.Load += new System.EventHandler(this.SelectOtherTaskForm_Load);
             this.ResumeLayout(false);
             this.PerformLayout();
 

@@ -24,7 +24,7 @@ namespace PowerTriggers
         }
         internal TaskTypes TaskType { get; set; }
         internal Task Task { get; private set; }
-        private void SelectTasksForm_Load(object sender, EventArgs e)
+        private void SelectOtherTaskForm_Load(object sender, EventArgs e)
         {
             Cursor.Current = System.Windows.Forms.Cursors.Default;
             if (WcfClientFactory.CurrentServerName != null)

@@ -11,7 +11,7 @@ namespace PowerTriggers
     internal partial class SelectUserName : Form
     {
         // the key is the client's setting, and must be the same in the service's
-        private static readonly byte[] bytes = Encoding.ASCII.GetBytes(ConfigurationManager.AppSettings["EncryptionKey"]);
+        private static readonly byte[] key = Encoding.ASCII.GetBytes(ConfigurationManager.AppSettings["EncryptionKey"]);
 
         private SelectUserName()
         {
@@ -78,7 +78,7 @@ namespace PowerTriggers
             }
             using (var memoryStream = new MemoryStream())
             {
-                using (var cryptoStream = new CryptoStream(memoryStream, new DESCryptoServiceProvider().CreateEncryptor(bytes, bytes), CryptoStreamMode.Write))
+                using (var cryptoStream = new CryptoStream(memoryStream, new DESCryptoServiceProvider().CreateEncryptor(key, key), CryptoStreamMode.Write))
                 using (var writer = new StreamWriter(cryptoStream))
                 {
                     writer.Write(text);
@@ -89,7 +89,7 @@ namespace PowerTriggers
 
         private static string Decrypt(string text)
         {
-            using (var cryptoStream = new CryptoStream(new MemoryStream(Convert.FromBase64String(text)), new DESCryptoServiceProvider().CreateDecryptor(bytes, bytes), CryptoStreamMode.Read))
+            using (var cryptoStream = new CryptoStream(new MemoryStream(Convert.FromBase64String(text)), new DESCryptoServiceProvider().CreateDecryptor(key, key), CryptoStreamMode.Read))
             using (var reader = new StreamReader(cryptoStream))
             {
                 return reader.ReadToEnd();

@@ -25,27 +25,27 @@ namespace PowerTriggers
         /// </summary>
         internal static ServiceReference.PowerTriggersWcfClient OpenWcfClient(string serverName)
         {
-            ServiceReference.PowerTriggersWcfClient clientClient = null;
+            ServiceReference.PowerTriggersWcfClient client = null;
             bool firstPass = true;
             try
             {
                 lock (lockObject)
                 {
-                    clientClient = new ServiceReference.PowerTriggersWcfClient();
+                    client = new ServiceReference.PowerTriggersWcfClient();
                     try
                     {
-                        WcfClientFactory.CustomiseClient(clientClient, serverName);
-                        clientClient.Open();
+                        WcfClientFactory.CustomiseClient(client, serverName);
+                        client.Open();
                     }
                     catch (System.Exception ex)
                     {
                         EventLogHelper.LogError("RefreshServiceData() First open clientClient failed", ex);
                         try
                         {
-                            ((IDisposable)clientClient).Dispose();
+                            ((IDisposable)client).Dispose();
                         }
                         catch { }
-                        clientClient = null;
+                        client = null;
                         firstPass = false;
                         throw;
                     }
@@ -59,25 +59,25 @@ namespace PowerTriggers
                 }
                 lock (lockObject)
                 {
-                    clientClient = new ServiceReference.PowerTriggersWcfClient();
+                    client = new ServiceReference.PowerTriggersWcfClient();
                     try
                     {
-                        WcfClientFactory.CustomiseClient(clientClient, serverName);
-                        clientClient.Open();
+                        WcfClientFactory.CustomiseClient(client, serverName);
+                        client.Open();
                     }
                     catch (System.Exception ex)
                     {
                         EventLogHelper.LogError("RefreshServiceData() Second Open clientClient failed", ex);
                         try
                         {
-                            ((IDisposable)clientClient).Dispose();
+                            ((IDisposable)client).Dispose();
                         }
                         catch { }
                         throw;
                     }
                 }
             }
-            return clientClient;
+            return client;
         }
 
         /// <summary>

@@ -222,14 +222,14 @@ namespace PowerTriggers
                 if (sender == cmdSuspend)
                 {
                     Task[] suspendTasks;
-                    Dictionary<TaskTypes, IList<TaskProperty>> defaultPropertiesExceptAction;
+                    Dictionary<TaskTypes, IList<TaskProperty>> defaultProperties;
                     lock (lockObject)
                     {
                         suspendTasks = this.data.SuspendTasks;
-                        defaultPropertiesExceptAction = this.data.DefaultTaskProperties.ToDictionary(kvp => kvp.Key, kvp => (IList<TaskProperty>)kvp.Value.ToList());
+                        defaultProperties = this.data.DefaultTaskProperties.ToDictionary(kvp => kvp.Key, kvp => (IList<TaskProperty>)kvp.Value.ToList());
                     }
 
-                    if (SelectTasks("Suspend", ref suspendTasks, defaultPropertiesExceptAction))
+                    if (SelectTasks("Suspend", ref suspendTasks, defaultProperties))
                     {
                         lock (lockObject)
                         {
@@ -242,14 +242,14 @@ namespace PowerTriggers
                 else if (sender == cmdResume)
                 {
                     Task[] resumeTasks;
-                    Dictionary<TaskTypes, IList<TaskProperty>> defaultPropertiesExceptAction;
+                    Dictionary<TaskTypes, IList<TaskProperty>> defaultProperties;
                     lock (lockObject)
                     {
                         resumeTasks = this.data.ResumeTasks;
-                        defaultPropertiesExceptAction = this.data.DefaultTaskProperties.ToDictionary(kvp => kvp.Key, kvp => (IList<TaskProperty>)kvp.Value.ToList());
+                        defaultProperties = this.data.DefaultTaskProperties.ToDictionary(kvp => kvp.Key, kvp => (IList<TaskProperty>)kvp.Value.ToList());
                     }
 
-                    if (SelectTasks("Resume", ref resumeTasks, defaultPropertiesExceptAction))
+                    if (SelectTasks("Resume", ref resumeTasks, defaultProperties))
                     {
                         lock (lockObject)
                         {

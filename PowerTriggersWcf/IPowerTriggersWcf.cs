@@ -21,7 +21,7 @@ namespace PowerTriggersWcf
 		Task CreateTask(TaskTypes taskType, string description, string ID, string status, string category);
 
 		[OperationContract]
-		bool AuthenticateUser([MessageParameter(Name = "username")] ref string usernameX, [MessageParameter(Name = "password")] string passwordX, out string errorMsg);
+		bool AuthenticateUser([MessageParameter(Name = "username")] ref string encryptedUsername, [MessageParameter(Name = "password")] string encryptedPassword, out string errorMsg);
 	}
 
 	/// <summary>

@@ -388,7 +388,7 @@ namespace PowerTriggersWcf
 
         #region Helpers
 
-        protected TaskPropertyChoice GetSelectedChoice()
+        protected TaskPropertyChoice GetSelectedAppliesTo()
         {
             var choice = this.Properties
                 .SelectMany(prop => prop.Choices, (prop, ch) => new { prop, ch })

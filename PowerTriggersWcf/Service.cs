@@ -193,7 +193,7 @@ namespace PowerTriggersWcf
 		static IList<Action<HistoryData>> historyChangedEvents = new List<Action<HistoryData>>();
 
 		// the key is the service's setting, and must be the same in the client's
-		private static byte[] bytes = Encoding.ASCII.GetBytes(ConfigurationManager.AppSettings["EncryptionKey"]);
+		private static byte[] key = Encoding.ASCII.GetBytes(ConfigurationManager.AppSettings["EncryptionKey"]);
 
 		internal static void RaiseHistoryChangedEvent(HistoryData history)
 		{
@@ -351,14 +351,14 @@ namespace PowerTriggersWcf
 			return Task.CreateTask(taskType, description, ID, status, category, 0, true);
 		}
 
-		public bool AuthenticateUser(ref string usernameX, string passwordX, out string errorMsg)
+		public bool AuthenticateUser(ref string encryptedUsername, string encryptedPassword, out string errorMsg)
 		{
 			bool retVal = true;
 			errorMsg = null;
 			try
 			{
-				string username = usernameX.Length == 0 ? String.Empty : DecryptString(usernameX);
-				string password = passwordX.Length == 0 ? String.Empty : DecryptString(passwordX);
+				string username = encryptedUsername.Length == 0 ? String.Empty : DecryptString(encryptedUsername);
+				string password = encryptedPassword.Length == 0 ? String.Empty : DecryptString(encryptedPassword);
 
 				if (username.Length == 0)
 				{
@@ -398,7 +398,7 @@ namespace PowerTriggersWcf
 						if (username != domain + "\\" + shortUsername)
 						{
 							username = domain + "\\" + shortUsername;
-							usernameX = EncryptString(username);
+							encryptedUsername = EncryptString(username);
 						}
 						//check domain if directed (i.e. "domain\\username" passed in)
 						if (!shouldCheckMachine)
@@ -450,7 +450,7 @@ namespace PowerTriggersWcf
 			var cryptoProvider = new DESCryptoServiceProvider();
 			using (var memoryStream = new MemoryStream())
 			{
-				using (var cryptoStream = new CryptoStream(memoryStream, cryptoProvider.CreateEncryptor(bytes, bytes), CryptoStreamMode.Write))
+				using (var cryptoStream = new CryptoStream(memoryStream, cryptoProvider.CreateEncryptor(key, key), CryptoStreamMode.Write))
 				{
 					using (var writer = new StreamWriter(cryptoStream))
 					{
@@ -476,7 +476,7 @@ namespace PowerTriggersWcf
 			string retVal;
 			using (var memoryStream = new MemoryStream(Convert.FromBase64String(cryptedString)))
 			{
-				using (var cryptoStream = new CryptoStream(memoryStream, cryptoProvider.CreateDecryptor(bytes, bytes), CryptoStreamMode.Read))
+				using (var cryptoStream = new CryptoStream(memoryStream, cryptoProvider.CreateDecryptor(key, key), CryptoStreamMode.Read))
 				{
 					using (var reader = new StreamReader(cryptoStream))
 					{

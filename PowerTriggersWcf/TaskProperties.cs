@@ -30,11 +30,11 @@ namespace PowerTriggersWcf
 			SelectedChoice = selectedChoice;
 		}
 
-		internal TaskProperty(TaskProperty task)
+		internal TaskProperty(TaskProperty property)
 		{
-			Name = task.Name;
-			Choices = task.GetChoicesClone();
-			SelectedChoice = task.SelectedChoice;
+			Name = property.Name;
+			Choices = property.GetChoicesClone();
+			SelectedChoice = property.SelectedChoice;
 		}
 
 		[DataMember]

@@ -32,7 +32,7 @@ namespace PowerTriggersWcf
             var processes = new List<Process>();
             try
             {
-                var appliesTo = GetSelectedChoice();
+                var appliesTo = GetSelectedAppliesTo();
                 switch (appliesTo.ChoiceType)
                 {
                     case TaskPropertyChoiceTypes.ServiceAccount:

@@ -30,7 +30,7 @@ namespace PowerTriggersWcf
             var processes = PWTProcess.GetProcesses();
             try
             {
-                var appliesTo = GetSelectedChoice();
+                var appliesTo = GetSelectedAppliesTo();
                 Func<PWTProcess, bool> applies;
                 switch (appliesTo.ChoiceType)
                 {

@@ -294,7 +294,7 @@ namespace PowerTriggers.ServiceReference {
     }
 }
 namespace PowerTriggers {
-    internal class DummayCallback : ServiceReference.IPowerTriggersWcfCallbackCallback {
+    internal class DummyCallback : ServiceReference.IPowerTriggersWcfCallbackCallback {
         void ServiceReference.IPowerTriggersWcfCallbackCallback.HistoryChanged(ServiceReference.HistoryData historyData) {}
     }    
 }
