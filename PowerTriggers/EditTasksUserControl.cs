@@ -88,7 +88,7 @@ namespace PowerTriggers
                             selectedTasks[selectedTasks.IndexOf(selectedTask)] = task;
                         }
                     }
-                    string[] categories = availableTasks.Select(kvp => kvp.Value.Category ?? string.Empty).Distinct().Where(cat => cat.Length > 0).Select(cat => cat).OrderBy(cat => cat).ToArray();
+                    string[] categories = availableTasks.Select(kvp => kvp.Value.Category ?? string.Empty).Distinct().Where(cat => cat.Length > 0).OrderBy(cat => cat).ToArray();
                     showCategories = categories.Length > 1;
                     OnResize(EventArgs.Empty);
                     if (showCategories)

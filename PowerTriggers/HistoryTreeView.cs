@@ -78,8 +78,7 @@ namespace PowerTriggers {
 			_historyData = historyData;
 
 			if (doNodesDiffer) {
-				var expandedNodes = Nodes.OfType<HistoryHeaderTreeNode>().Where(node => node.IsExpanded)
-					.Select(node => node).ToList();
+				var expandedNodes = Nodes.OfType<HistoryHeaderTreeNode>().Where(node => node.IsExpanded).ToList();
 				var pastEndOfTreeView = false;
 				IHistoryItemTreeNode selectedHistoryItem = null;
 				if (SelectedNode != null) {

@@ -86,7 +86,6 @@ namespace PowerTriggers
                     }
                     using (PowerTriggersWcfClient client = WcfClientFactory.OpenWcfClient())
                     {
-                        List<PowerTriggers.ServiceReference.TaskProperty> properties = new List<TaskProperty>(this.properties);
                         this.Task = client.CreateTask(TaskType, taskName, filePath, string.Empty, string.Empty);
                     }
                     this.DialogResult = DialogResult.OK;
@@ -110,7 +109,7 @@ namespace PowerTriggers
         {
             try
             {
-                FileInfo info = new FileInfo(fullPath);
+                new FileInfo(fullPath);
                 return true;
             }
             catch
@@ -120,7 +119,6 @@ namespace PowerTriggers
         }
         private string GetFileDescription(string fullPath)
         {
-            string fileName = System.IO.Path.GetFileName(fullPath);
             string description = null;
             if (IsValidPath(fullPath) && System.IO.File.Exists(fullPath))
             {

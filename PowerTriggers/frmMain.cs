@@ -5,7 +5,6 @@ using System.IO;
 using System.Linq;
 using System.ServiceModel;
 using System.Windows.Forms;
-using Microsoft.VisualBasic.FileIO;
 using PowerTriggers.Properties;
 using PowerTriggers.ServiceReference;
 
@@ -64,11 +63,9 @@ namespace PowerTriggers
                 if (shownServerName == null || shownServerName.Length == 0)
                 {
                     // Shrink form back to what it was
-                    int bottom1 = labelServerName.Bottom;
-                    int bottom2 = treeViewEventHistory.Bottom;
                     treeViewEventHistory.Height = prevHeight;
                     prevHeight = 0;
-                    labelServerName.Visible = false;;
+                    labelServerName.Visible = false;
                 }
                 else
                 {
@@ -311,7 +308,7 @@ namespace PowerTriggers
         /// </summary>
         private void frmMain_KeyPress(object sender, KeyPressEventArgs e)
         {
-            const char ESCAPE = (char)27;
+            const char ESCAPE = (char)Keys.Escape;
             if (e.KeyChar == ESCAPE)
             {
                 e.Handled = true;

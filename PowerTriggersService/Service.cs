@@ -55,9 +55,7 @@ namespace PowerTriggersService
             {
                 base.OnStart(args);
 
-                var baseAddress1 = new Uri[0];
-                var type = typeof(PowerTriggersWcf.Service);
-                host = new ServiceHost(type, baseAddress1);
+                host = new ServiceHost(typeof(PowerTriggersWcf.Service));
                 host.Open();
 
                 var thread = new Thread(PowerTriggersWcf.Service.StartUp);

@@ -312,7 +312,7 @@ namespace PowerTriggersWcf
                 }
                 xml.Add(propsElement);
             }
-            return new XElement(xml);
+            return xml;
         }
 
         internal void DeSerialize(XElement xElement)
@@ -325,8 +325,8 @@ namespace PowerTriggersWcf
             this.Properties = Task.GetDefaultTaskPropertiesClone(this.TaskType);
             if (xElement.Descendants("Properties").Count() > 0)
             {
-                var propertyElements = new List<XElement>(xElement.Descendants("Properties").First().Descendants("Property").OfType<XElement>());
-                var props = new Dictionary<TaskPropertyNames, TaskProperty>(this.properties.ToDictionary(prop => prop.Name, prop => prop));
+                var propertyElements = new List<XElement>(xElement.Descendants("Properties").First().Descendants("Property"));
+                var props = this.properties.ToDictionary(prop => prop.Name, prop => prop);
                 foreach (var propertyElement in propertyElements)
                 {
                     var name = propertyElement.Attribute("Name") != null ? propertyElement.Attribute("Name").Value : null;
@@ -457,8 +457,6 @@ namespace PowerTriggersWcf
                         var result = category.GetValue(string.Empty);
                         if (result == null)
                         { result = classGuid; }
-                        else
-                        { result = (string)result; }
                         category.Close();
                         _categoryNames[classGuid] = (string)result;
                     }

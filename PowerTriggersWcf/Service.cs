@@ -201,7 +201,7 @@ namespace PowerTriggersWcf
 			{
 				if (historyChangedEvents != null)
 				{
-					var callbacks = new List<Action<HistoryData>>();
+					List<Action<HistoryData>> callbacks;
 					HistoryData hc;
 					lock (historyChangedEvents)
 					{

@@ -49,9 +49,8 @@ namespace PowerTriggersWcf
 
 		private TaskPropertyChoice[] GetChoicesClone()
 		{
-			List<TaskPropertyChoice> temp = Choices.ToList();
-			List<TaskPropertyChoice> retVal = new List<TaskPropertyChoice>(temp.Count);
-			foreach (TaskPropertyChoice choice in temp)
+			List<TaskPropertyChoice> retVal = new List<TaskPropertyChoice>(Choices.Length);
+			foreach (TaskPropertyChoice choice in Choices)
 			{
 				retVal.Add(new TaskPropertyChoice(choice));
 			}
@@ -114,7 +113,7 @@ namespace PowerTriggersWcf
 				ArrayList elements = new ArrayList();
 				foreach (XElement element in AdditionalDataElement.Descendants("Element"))
 				{
-					elements.Add((object)Convert.ChangeType(element.Value, elementType));
+					elements.Add(Convert.ChangeType(element.Value, elementType));
 				}
 				AdditionalData = elements.ToArray(elementType);
 			}
