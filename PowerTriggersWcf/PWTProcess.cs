@@ -58,8 +58,10 @@ namespace PowerTriggersWcf
             get
             {
                 using (var searcher = new ManagementObjectSearcher("SELECT * FROM Win32_Process WHERE ProcessId = " + Process.Id))
+                using (var processes = searcher.Get())
                 {
-                    foreach (ManagementObject process in searcher.Get())
+                    foreach (ManagementObject process in processes)
+                    using (process)
                     {
                         var owner = new object[2];
                         if (Convert.ToInt32(process.InvokeMethod("GetOwner", owner)) == 0)

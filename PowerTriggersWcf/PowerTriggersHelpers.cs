@@ -250,7 +250,7 @@ namespace PowerTriggersWcf
 
         internal static Task CreateTask(TaskTypes taskType, string description, string ID, string status, string category, int sequence, bool createDefaultProperties)
         {
-            var task = Task.CreateTask(taskType, true);
+            var task = Task.CreateTask(taskType, createDefaultProperties);
             task.Description = description ?? string.Empty;
             task.Status = status ?? string.Empty;
             task.ID = ID ?? string.Empty;

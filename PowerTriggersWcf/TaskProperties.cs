@@ -4,6 +4,7 @@ using System.Linq;
 using System.Runtime.Serialization;
 using System.Xml.Linq;
 using System.Collections;
+using System.Globalization;
 
 namespace PowerTriggersWcf
 {
@@ -113,14 +114,14 @@ namespace PowerTriggersWcf
 				ArrayList elements = new ArrayList();
 				foreach (XElement element in AdditionalDataElement.Descendants("Element"))
 				{
-					elements.Add(Convert.ChangeType(element.Value, elementType));
+					elements.Add(Convert.ChangeType(element.Value, elementType, CultureInfo.InvariantCulture));
 				}
 				AdditionalData = elements.ToArray(elementType);
 			}
 			// single item
 			else
 			{
-				AdditionalData = Convert.ChangeType(AdditionalDataElement.Value, t);
+				AdditionalData = Convert.ChangeType(AdditionalDataElement.Value, t, CultureInfo.InvariantCulture);
 			}
 		}
 

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Threading;
@@ -35,6 +36,20 @@ namespace PowerTriggers.Tests
             Assert.Equal(TaskPropertyChoiceTypes.SpecifiedUsername, appliesTo.SelectedChoice);
             Assert.Equal(new[] { "user", "password" }, appliesTo.Choices.Single(c => c.ChoiceType == TaskPropertyChoiceTypes.SpecifiedUsername).AdditionalData);
             Assert.Equal("Specific Username...", appliesTo.Choices.Single(c => c.ChoiceType == TaskPropertyChoiceTypes.SpecifiedUsername).DisplayText);
+
+            // a number reads back the same where the decimal separator is a comma
+            var culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                Property(task, TaskPropertyNames.Action).Choices.Single(c => c.ChoiceType == TaskPropertyChoiceTypes.Pause).AdditionalData = 1.5;
+                copy = Task.CreateTask(XElement.Parse(task.Serialize().ToString()));
+                Assert.Equal(1.5, Property(copy, TaskPropertyNames.Action).Choices.Single(c => c.ChoiceType == TaskPropertyChoiceTypes.Pause).AdditionalData);
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
+            }
         }
 
         [Fact]
