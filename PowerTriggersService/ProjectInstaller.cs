@@ -63,6 +63,7 @@ namespace PowerTriggersService
                             serviceController.Stop();
                             break;
                     }
+                    serviceController.WaitForStatus(ServiceControllerStatus.Stopped, TimeSpan.FromSeconds(30));
                 }
             }
             catch (InvalidOperationException) {

@@ -23,12 +23,11 @@ namespace PowerTriggersService
             if (disposing && (components != null))
             {
                 components.Dispose();
-
-                if (host != null)
-                {
-                    ((IDisposable)host).Dispose();
-                    host = null;
-                }
+            }
+            if (disposing && (host != null))
+            {
+                ((IDisposable)host).Dispose();
+                host = null;
             }
             base.Dispose(disposing);
         }
