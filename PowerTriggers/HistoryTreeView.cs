@@ -82,7 +82,7 @@ namespace PowerTriggers {
 				var pastEndOfTreeView = false;
 				IHistoryItemTreeNode selectedHistoryItem = null;
 				if (SelectedNode != null) {
-					if (SelectedNode.IsExpanded == false && SelectedNode.NextNode == null) {
+					if (SelectedNode == LastNode) {
 						pastEndOfTreeView = true;
 					}
 					if (pastEndOfTreeView == false) {

@@ -245,8 +245,12 @@ namespace PowerTriggers
             }
         }
 
-        private static ServiceController GetServiceController()
+        private static ServiceController GetServiceController(string serverName)
         {
+            if (serverName != defaultServerName)
+            {
+                return new ServiceController(PowerTriggers.Properties.Settings.Default.ServiceName, serverName ?? ".");
+            }
             if (serviceController == null)
             {
                 lock (lockObject)
@@ -274,9 +278,9 @@ namespace PowerTriggers
                     ServiceController sc;
                     lock (lockObject)
                     {
-                        sc = GetServiceController();
+                        sc = GetServiceController(serverName);
                         sc.Refresh();
-                        exists = sc.Status != ServiceControllerStatus.Paused;
+                        exists = Enum.IsDefined(typeof(ServiceControllerStatus), sc.Status);
                     }
                 }
             }
@@ -300,7 +304,7 @@ namespace PowerTriggers
                     lock (lockObject)
                     {
 
-                        sc = GetServiceController();
+                        sc = GetServiceController(serverName);
                         sc.Refresh();
                         if (sc.Status == ServiceControllerStatus.Stopped || sc.Status == ServiceControllerStatus.StopPending)
                         {

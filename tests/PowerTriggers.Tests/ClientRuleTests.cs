@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using PowerTriggers.ServiceReference;
@@ -45,7 +46,25 @@ namespace PowerTriggers.Tests
                 Assert.EndsWith(":   Suspend", lines[0]);
                 Assert.EndsWith(":   E Service 'Spooler' failed", lines[1]);
                 Assert.EndsWith(":   Test Suspend", lines[5]);
+
+                // the last detail of a header that is not the last one stays selected too
+                tree.SelectedNode = tree.Nodes[0].Nodes[1];
+                callback.HistoryChanged(new HistoryData { History = new[] { suspend, Header(2, "Resume", "Process 'x' failed"), Header(3, "Test Suspend"), Header(4, "Test Resume") } });
+                Assert.Same(tree.Nodes[0].Nodes[1], tree.SelectedNode);
             }
+        }
+
+        [Fact]
+        public void ThePausedServiceIsFoundAndTheNamedComputerIsAsked()
+        {
+            var folder = Path.Combine(Path.GetTempPath(), "pt-tests-" + Guid.NewGuid().ToString("N"));
+            Environment.SetEnvironmentVariable("WINDOWS_STANDIN_DIR", folder);
+            Directory.CreateDirectory(Path.Combine(folder, "services"));
+            File.WriteAllLines(Path.Combine(folder, "services", "Power Triggers"), new[] { "Power Triggers", "Paused" });
+
+            Assert.True(WcfClientFactory.DoesWindowsServiceExist(WcfClientFactory.CurrentServerName));
+            Assert.False(WcfClientFactory.DoesWindowsServiceExist("ELSEWHERE"));
+            Directory.Delete(folder, true);
         }
 
         private static IDictionary<TaskTypes, IList<TaskProperty>> DefaultProperties(PowerTriggersWcfClient client) =>
